@@ -1,9 +1,10 @@
-// Stands in for the game's types (UnityEngine, Verse, Verse.AI), which are not here: only what the mod, the example and the tests call.
+// Stands in for the game's types, which are not here: only what the mod, the example and the tests call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using RimWorld;
 using UnityEngine;
+using Verse;
 using Verse.AI;
 
 namespace UnityEngine
@@ -18,8 +19,8 @@ namespace Verse
     public static class Log
     {
         public static void Message(string text) => Console.WriteLine(text);
-        public static void Warning(string text) => Console.WriteLine("Warning: " + text);
-        public static void Error(string text) => Console.WriteLine("Error: " + text);
+        public static void Warning(string text) => Console.WriteLine(text);
+        public static void Error(string text) => Console.WriteLine(text);
     }
 
     public class Def { public string defName, label; }
@@ -157,5 +158,60 @@ namespace Verse.AI
         public Job curJob;
         public void StopAll() => curJob = null;
         public bool TryTakeOrderedJob(Job job, JobTag tag) { curJob = job; return true; }
+    }
+}
+
+namespace RimWorld
+{
+    public struct AcceptanceReport { public bool Accepted; }
+
+    public class CompAssignableToPawn : ThingComp
+    {
+        protected List<Pawn> assignedPawns = new List<Pawn>();
+        public IEnumerable<Pawn> AssignedPawns => assignedPawns;
+        public List<Pawn> AssignedPawnsForReading => assignedPawns;
+        public virtual IEnumerable<Pawn> AssigningCandidates => parent.Map.mapPawns.FreeColonists;
+        public virtual AcceptanceReport CanAssignTo(Pawn pawn) => new AcceptanceReport { Accepted = true };
+        public virtual bool AssignedAnything(Pawn pawn) => assignedPawns.Contains(pawn);
+        public virtual void TryAssignPawn(Pawn pawn) => ForceAddPawn(pawn);
+        public virtual void TryUnassignPawn(Pawn pawn, bool sort = true) => ForceRemovePawn(pawn);
+        public void ForceAddPawn(Pawn pawn)
+        {
+            if (!assignedPawns.Contains(pawn)) assignedPawns.Add(pawn);
+        }
+        public void ForceRemovePawn(Pawn pawn) => assignedPawns.Remove(pawn);
+        protected virtual bool ShouldShowAssignmentGizmo() => true;
+        protected virtual string GetAssignmentGizmoLabel() => "CommandThingSetOwnerLabel".Translate();
+        protected virtual string GetAssignmentGizmoDesc() => "";
+    }
+
+    public class Pawn_Ownership
+    {
+        readonly Pawn pawn;
+        public Pawn_Ownership(Pawn pawn) { this.pawn = pawn; }
+        public Building AssignedMeditationSpot { get; private set; }
+
+        public void ClaimMeditationSpot(Building spot)
+        {
+            UnclaimMeditationSpot();
+            spot.GetComp<CompAssignableToPawn>().ForceAddPawn(pawn);
+            AssignedMeditationSpot = spot;
+        }
+
+        public void UnclaimMeditationSpot()
+        {
+            AssignedMeditationSpot?.GetComp<CompAssignableToPawn>().ForceRemovePawn(pawn);
+            AssignedMeditationSpot = null;
+        }
+    }
+
+    public class ListerBuildings { public List<Building> allBuildingsColonist = new List<Building>(); }
+
+    public static class KeyBindingDefOf { public static KeyBindingDef Misc3 = new KeyBindingDef(); }
+
+    public class Dialog_AssignBuildingOwner : Window
+    {
+        public CompAssignableToPawn assignable;
+        public Dialog_AssignBuildingOwner(CompAssignableToPawn assignable) { this.assignable = assignable; }
     }
 }
