@@ -60,7 +60,7 @@ namespace Verse
     public class Thing
     {
         public ThingDef def;
-        public Map Map { get; set; }
+        public Map Map;
         public bool Spawned => Map != null;
         public virtual string Label => def.label;
         public virtual void Notify_SignalReceived(Signal signal) { }
@@ -70,10 +70,7 @@ namespace Verse
     {
         public List<ThingComp> comps = new List<ThingComp>();
         public T GetComp<T>() where T : ThingComp => comps.OfType<T>().FirstOrDefault();
-        public override void Notify_SignalReceived(Signal signal)
-        {
-            foreach (ThingComp comp in comps) comp.Notify_SignalReceived(signal);
-        }
+        public override void Notify_SignalReceived(Signal signal) => comps.ForEach(comp => comp.Notify_SignalReceived(signal));
     }
 
     public class Building : ThingWithComps { }
@@ -97,12 +94,7 @@ namespace Verse
         public JobDef CurJobDef => jobs.curJob?.def;
     }
 
-    public class Map
-    {
-        public MapPawns mapPawns = new MapPawns();
-        public ListerBuildings listerBuildings = new ListerBuildings();
-    }
-
+    public class Map { public MapPawns mapPawns = new MapPawns(); public ListerBuildings listerBuildings = new ListerBuildings(); }
     public class MapPawns { public List<Pawn> FreeColonists { get; } = new List<Pawn>(); }
 
     public static class GenSpawn
@@ -132,13 +124,7 @@ namespace Verse
     }
 
     public class Window { }
-
-    public class WindowStack
-    {
-        public List<Window> windows = new List<Window>();
-        public void Add(Window window) => windows.Add(window);
-    }
-
+    public class WindowStack : List<Window> { }
     public static class Find { public static WindowStack WindowStack { get; } = new WindowStack(); }
 }
 
@@ -157,7 +143,7 @@ namespace Verse.AI
     {
         public Job curJob;
         public void StopAll() => curJob = null;
-        public bool TryTakeOrderedJob(Job job, JobTag tag) { curJob = job; return true; }
+        public void TryTakeOrderedJob(Job job, JobTag tag) => curJob = job;
     }
 }
 
@@ -170,15 +156,12 @@ namespace RimWorld
         protected List<Pawn> assignedPawns = new List<Pawn>();
         public IEnumerable<Pawn> AssignedPawns => assignedPawns;
         public List<Pawn> AssignedPawnsForReading => assignedPawns;
-        public virtual IEnumerable<Pawn> AssigningCandidates => parent.Map.mapPawns.FreeColonists;
+        public virtual IEnumerable<Pawn> AssigningCandidates => null;
         public virtual AcceptanceReport CanAssignTo(Pawn pawn) => new AcceptanceReport { Accepted = true };
-        public virtual bool AssignedAnything(Pawn pawn) => assignedPawns.Contains(pawn);
-        public virtual void TryAssignPawn(Pawn pawn) => ForceAddPawn(pawn);
-        public virtual void TryUnassignPawn(Pawn pawn, bool sort = true) => ForceRemovePawn(pawn);
-        public void ForceAddPawn(Pawn pawn)
-        {
-            if (!assignedPawns.Contains(pawn)) assignedPawns.Add(pawn);
-        }
+        public virtual bool AssignedAnything(Pawn pawn) => false;
+        public virtual void TryAssignPawn(Pawn pawn) { }
+        public virtual void TryUnassignPawn(Pawn pawn, bool sort = true) { }
+        public void ForceAddPawn(Pawn pawn) => assignedPawns.Add(pawn);
         public void ForceRemovePawn(Pawn pawn) => assignedPawns.Remove(pawn);
         protected virtual bool ShouldShowAssignmentGizmo() => true;
         protected virtual string GetAssignmentGizmoLabel() => "CommandThingSetOwnerLabel".Translate();
@@ -206,7 +189,6 @@ namespace RimWorld
     }
 
     public class ListerBuildings { public List<Building> allBuildingsColonist = new List<Building>(); }
-
     public static class KeyBindingDefOf { public static KeyBindingDef Misc3 = new KeyBindingDef(); }
 
     public class Dialog_AssignBuildingOwner : Window
