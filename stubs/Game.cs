@@ -1,4 +1,4 @@
-// Stands in for the game's types, which are not here: only what the mod, the example and the tests call.
+// Stands in for the game's types, which are not here: only the members that are called.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,8 +19,8 @@ namespace Verse
     public static class Log
     {
         public static void Message(string text) => Console.WriteLine(text);
-        public static void Warning(string text) => Console.WriteLine(text);
-        public static void Error(string text) => Console.WriteLine(text);
+        public static void Warning(string text) => Message(text);
+        public static void Error(string text) => Message(text);
     }
 
     public class Def { public string defName, label; }
@@ -95,7 +95,7 @@ namespace Verse
     }
 
     public class Map { public MapPawns mapPawns = new MapPawns(); public ListerBuildings listerBuildings = new ListerBuildings(); }
-    public class MapPawns { public List<Pawn> FreeColonists { get; } = new List<Pawn>(); }
+    public class MapPawns { public List<Pawn> FreeColonists = new List<Pawn>(); }
 
     public static class GenSpawn
     {
@@ -125,7 +125,7 @@ namespace Verse
 
     public class Window { }
     public class WindowStack : List<Window> { }
-    public static class Find { public static WindowStack WindowStack { get; } = new WindowStack(); }
+    public static class Find { public static WindowStack WindowStack = new WindowStack(); }
 }
 
 namespace Verse.AI
@@ -172,7 +172,7 @@ namespace RimWorld
     {
         readonly Pawn pawn;
         public Pawn_Ownership(Pawn pawn) { this.pawn = pawn; }
-        public Building AssignedMeditationSpot { get; private set; }
+        public Building AssignedMeditationSpot;
 
         public void ClaimMeditationSpot(Building spot)
         {
