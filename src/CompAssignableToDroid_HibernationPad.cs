@@ -88,7 +88,7 @@ namespace AndroidExtraPad
             // On load, drops owners whose own claim points elsewhere, keeping both sides of the
             // assignment in step.
             if (Scribe.mode == LoadSaveMode.PostLoadInit &&
-                this.assignedPawns.RemoveAll((Pawn x) => x.ownership.AssignedMeditationSpot != this.parent) > 0)
+                this.assignedPawns.RemoveAll(x => x.ownership.AssignedMeditationSpot != this.parent) > 0)
             {
                 Log.Warning($"{this.parent.ToStringSafe()} had pawns assigned that don't have it as an assigned hibernation pad. Removing.");
             }
@@ -122,7 +122,7 @@ namespace AndroidExtraPad
                         defaultLabel = "Label_Droid_Hibernate".Translate(),
                         defaultDesc = "Desc_Droid_Hibernate".Translate(),
                         icon = ContentFinder<Texture2D>.Get("UI/Commands/UI_Hibernate", true),
-                        action = new System.Action(Button_CallDroidForHibernate)
+                        action = Button_CallDroidForHibernate
                     };
                     yield return hibernateCurDroid;
                 }
@@ -134,7 +134,7 @@ namespace AndroidExtraPad
                 defaultLabel = "Label_Droid_Hibernate_All".Translate(),
                 defaultDesc = "Desc_Droid_Hibernate_All".Translate(),
                 icon = ContentFinder<Texture2D>.Get("UI/Commands/UI_Hibernate_All", true),
-                action = new System.Action(Button_CallAllDroidsForHibernate)
+                action = Button_CallAllDroidsForHibernate
             };
             yield return hibernateAllDroids;
 
@@ -201,7 +201,7 @@ namespace AndroidExtraPad
             signal.tag = "hibernateAssignetDroid";
             // Matches by def name, so pads of other defs on the map are not signalled; each
             // matched pad then orders its own owner.
-            List<Building> allBuildingsReturn = this.parent.Map.listerBuildings.allBuildingsColonist.FindAll(new System.Predicate<Building>(FindHibernationPad));
+            List<Building> allBuildingsReturn = this.parent.Map.listerBuildings.allBuildingsColonist.FindAll(FindHibernationPad);
 
             foreach (var building in allBuildingsReturn)
             {
