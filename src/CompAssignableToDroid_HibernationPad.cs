@@ -117,28 +117,24 @@ namespace AndroidExtraPad
 
                 if (allowedDroidDefNames.Contains(droid.def.defName) || allowedSkynetNames.Contains(droid.def.defName))
                 {
-                    var hibernateCurDroid = new Command_Action
+                    yield return new Command_Action
                     {
                         defaultLabel = "Label_Droid_Hibernate".Translate(),
                         defaultDesc = "Desc_Droid_Hibernate".Translate(),
                         icon = ContentFinder<Texture2D>.Get("UI/Commands/UI_Hibernate", true),
                         action = Button_CallDroidForHibernate
                     };
-                    yield return hibernateCurDroid;
                 }
             }
 
             // Shown on every pad even with no owner, since it acts on all pads on the map.
-            var hibernateAllDroids = new Command_Action
+            yield return new Command_Action
             {
                 defaultLabel = "Label_Droid_Hibernate_All".Translate(),
                 defaultDesc = "Desc_Droid_Hibernate_All".Translate(),
                 icon = ContentFinder<Texture2D>.Get("UI/Commands/UI_Hibernate_All", true),
                 action = Button_CallAllDroidsForHibernate
             };
-            yield return hibernateAllDroids;
-
-            yield break;
         }
         void Button_CallDroidForHibernate()
         {
@@ -201,9 +197,7 @@ namespace AndroidExtraPad
             signal.tag = "hibernateAssignetDroid";
             // Matches by def name, so pads of other defs on the map are not signalled; each
             // matched pad then orders its own owner.
-            List<Building> allBuildingsReturn = this.parent.Map.listerBuildings.allBuildingsColonist.FindAll(FindHibernationPad);
-
-            foreach (var building in allBuildingsReturn)
+            foreach (var building in this.parent.Map.listerBuildings.allBuildingsColonist.FindAll(FindHibernationPad))
             {
                 building.Notify_SignalReceived(signal);
             }
