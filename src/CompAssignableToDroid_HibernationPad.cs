@@ -205,11 +205,7 @@ namespace AndroidExtraPad
 
         static bool FindHibernationPad(Building building)
         {
-            if (building.def.defName == "ChjDroidHibernationPad")
-            {
-                return true;
-            }
-            return false;
+            return building.def.defName == "ChjDroidHibernationPad";
         }
 
     }
