@@ -48,6 +48,12 @@ public static class Program
         return button != null;
     }
 
+    public static CompAssignableToPawn OpenOwnerDialog(CompAssignableToPawn pad)
+    {
+        Press(pad, "HiberationSpotSetOwnerDesc");
+        return ((Dialog_AssignBuildingOwner)Find.WindowStack.Last()).assignable;
+    }
+
     static void Main(string[] races)
     {
         Load(".");
@@ -56,10 +62,10 @@ public static class Program
         var pads = pawns.Select(p => MakePad("ChjDroidHibernationPad", map)).ToArray();
         for (int i = 0; i < pads.Length; i++)
         {
-            Press(pads[i], "HiberationSpotSetOwnerDesc");
-            var dialog = ((Dialog_AssignBuildingOwner)Find.WindowStack.Last()).assignable;
-            Console.WriteLine("Candidates: " + string.Join(", ", dialog.AssigningCandidates.Select(p => p.Label)));
-            if (dialog.AssigningCandidates.Contains(pawns[i])) dialog.TryAssignPawn(pawns[i]);
+            var dialog = OpenOwnerDialog(pads[i]);
+            var candidates = dialog.AssigningCandidates.ToList();
+            Console.WriteLine("Candidates: " + string.Join(", ", candidates.Select(p => p.Label)));
+            if (candidates.Contains(pawns[i])) dialog.TryAssignPawn(pawns[i]);
             Console.WriteLine($"Pad {i}: {pads[i].CompInspectStringExtra()}; buttons: "
                 + string.Join(", ", pads[i].CompGetGizmosExtra().Cast<Command_Action>().Select(b => b.defaultLabel)));
         }

@@ -40,8 +40,7 @@ public class PadTests
         Pawn droid = Program.Colonist("ChjDroid", map), agent = Program.Colonist("SkynetAgent", map);
         Program.Colonist("Human", map);
         var pad = Pad();
-        Program.Press(pad, "HiberationSpotSetOwnerDesc");
-        var dialog = ((Dialog_AssignBuildingOwner)Find.WindowStack.Last()).assignable;
+        var dialog = Program.OpenOwnerDialog(pad);
         Assert.Equal(new[] { droid, agent }, dialog.AssigningCandidates);
         Assert.Empty(new CompAssignableToDroid_HibernationPad { parent = new Building() }.AssigningCandidates);
         dialog.TryAssignPawn(droid);
